@@ -30,14 +30,11 @@ namespace UnityEngine {
 
     public class GameObject : Object {
         public T AddComponent<T>() where T : Component {
-            T component = (T)Activator.CreateInstance(typeof(T), true);
-            component.gameObject = this;
-            return component;
+            return (T)Activator.CreateInstance(typeof(T), true);
         }
     }
 
     public class Component : Object {
-        public GameObject gameObject { get; internal set; }
     }
 
     public class MonoBehaviour : Component {
