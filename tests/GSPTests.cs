@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Reflection;
 using System.Runtime.InteropServices;
 using System.Threading;
 using GSP;
@@ -173,5 +174,9 @@ public class GSPTests
 		manager.appSecret = "secret";
 		Application.RunFrame();
 		Assert.Equal(GSPResultCode.GSP_RESULT_NOT_INITIALIZED, GSPSession.checkIn().code);
+
+		// Unity sends OnDestroy when a scene unloads: the singleton is still found after it.
+		typeof(NZSingletonGO<GSPSDKManager>).GetMethod("OnDestroy", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(manager, null);
+		Assert.NotNull(GSPSDKManager.Instance);
 	}
 }

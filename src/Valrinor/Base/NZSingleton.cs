@@ -33,8 +33,8 @@ namespace Valrinor.Base {
         MonoBehaviour where T : MonoBehaviour {
 
         /// <summary>
-        /// A plain bool records that lookup already ran; once true it is never reset, so later
-        /// reads return the same reference even if that object was destroyed.
+        /// A plain bool records that lookup already ran; it is reset when that object is destroyed,
+        /// so the next read looks again.
         /// </summary>
         private static bool _hasInstance = false;
         private static T _instance;
@@ -45,8 +45,7 @@ namespace Valrinor.Base {
         {
             get
             {
-                // Returns null only when a destroy has been seen and no instance was ever
-                // resolved.
+                // Returns null only when the application is quitting and no instance is left.
                 if (applicationIsQuitting && !_hasInstance) {
                     NZDebug.Debug("[SingletonGO] Instance '"
                                  + typeof(T) +
@@ -90,11 +89,20 @@ namespace Valrinor.Base {
         private static bool applicationIsQuitting = false; 
 
         /// <summary>
-        /// Any destruction, including a scene unload, sets the flag. Subclasses overriding this
-        /// must call base.OnDestroy().
+        /// Destroying the instance, as a scene unload does, lets the next read look again.
+        /// Subclasses overriding this must call base.OnDestroy().
         /// </summary>
         protected virtual void OnDestroy() {
-            applicationIsQuitting = true; 
+            if (_instance == this) {
+                _hasInstance = false;
+            }
+        }
+
+        /// <summary>
+        /// Sent by Unity on quit, before the objects are destroyed.
+        /// </summary>
+        private void OnApplicationQuit() {
+            applicationIsQuitting = true;
         }
     }
 }
