@@ -9,20 +9,20 @@ namespace GSP
 		internal class GSPJsonParser
 		{
 			/// <summary>
-			/// Returns default(Type), null for dictionaries, on parse failure, so callers must
+			/// Returns default(T), null for dictionaries, on parse failure, so callers must
 			/// handle null.
 			/// </summary>
-			public static Type JsonToObject<Type>(string json)
+			public static T JsonToObject<T>(string json)
 			{
 				try
 				{
 					JsonFx.Json.JsonReader reader = new JsonFx.Json.JsonReader();
-					return reader.Read<Type>(json);
+					return reader.Read<T>(json);
 				}
 				catch (Exception e)
 				{
 					GSPDebug.Log("GSPJsonParser::JsonToObject Exception - " + e.ToString());
-					return default(Type);
+					return default(T);
 				}
 			}
 			
