@@ -8,17 +8,17 @@ namespace GSP
 	{
 		internal class GSPMiniJsonParser
 		{
-			public static Dictionary<string, System.Object> GetDictionary(string output)
+			public static Dictionary<string, System.Object> GetDictionary(string json)
 			{
 				try
 				{
 					// "as" yields null when the JSON top level is not an object, for example an
 					// array.
-					Dictionary<string, System.Object> dic = MiniJSON.Json.Deserialize(output) as Dictionary<string, System.Object>;
-					return dic;				}
+					return MiniJSON.Json.Deserialize(json) as Dictionary<string, System.Object>;
+				}
 				catch (Exception e)
 				{
-					GSPDebug.Log("GSPMiniJsonParser::GetDicResult Exception - " + e.ToString());
+					GSPDebug.Log("GSPMiniJsonParser::GetDictionary Exception - " + e.ToString());
 					return null;
 				}
 			}
