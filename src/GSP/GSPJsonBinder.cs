@@ -29,7 +29,7 @@ namespace GSP
 			
 			/// <summary>
 			/// Never throws; native failures are turned into a JSON response whose result code is
-			/// -99, so every caller parses the same shape.
+			/// GSP_RESULT_INTERNAL_ERROR, so every caller parses the same shape.
 			/// </summary>
 			public static string SynchronousRequest(string request)
 			{
@@ -53,7 +53,7 @@ namespace GSP
 
 					// One extra character of capacity leaves room for the terminator the native
 					// side writes, e.g. length 10 gives 11.
-					StringBuilder responseBuffer = new StringBuilder((int)responseLength + 1);
+					StringBuilder responseBuffer = new StringBuilder(responseLength + 1);
 					if (!internal_getResponse(responseHandle, responseBuffer, responseBuffer.Capacity))
 					{
 						throw new Exception("internal_getResponse failure");
@@ -66,11 +66,10 @@ namespace GSP
 				{
 					GSPDebug.Log("Exception : " + e);
 
-					Dictionary<string, System.Object> dic;					
-					dic = new Dictionary<string, System.Object> { 
+					Dictionary<string, System.Object> dic = new Dictionary<string, System.Object> { 
 						{
 							"result", new Dictionary<string, System.Object> {
-								{"code", -99},
+								{"code", (int)GSPResultCode.GSP_RESULT_INTERNAL_ERROR},
 								{"description", e.ToString()}
 							}
 						}
