@@ -71,11 +71,9 @@ namespace Valrinor.Base {
         
         private LogLevel level {
             get {
-                LogLevel l;
                 lock (_sync) {
-                    l = _level;
+                    return _level;
                 }
-                return l;
             }
             set {
                 lock (_sync) {
@@ -115,12 +113,12 @@ namespace Valrinor.Base {
         private void PrintStackTrace(int skipFrames) {
             // true requests file and line info; without debug symbols these come back null and 0.
             System.Diagnostics.StackTrace stackTrace = new System.Diagnostics.StackTrace(skipFrames, true);
-            string ident = "    ";
+            string indent = "    ";
             // Each frame is written on its own line, indented under the message.
             for(int i=0; i <stackTrace.FrameCount; ++i)
             {
                 System.Diagnostics.StackFrame sf = stackTrace.GetFrame(i);
-                System_Log(string.Format(ident+" at {0} in {1}:{2}", sf.GetMethod(), sf.GetFileName(), sf.GetFileLineNumber()));
+                System_Log(string.Format(indent+" at {0} in {1}:{2}", sf.GetMethod(), sf.GetFileName(), sf.GetFileLineNumber()));
             }
         }
         /////////////////////////////////Access layer
