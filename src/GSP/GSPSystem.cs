@@ -55,7 +55,7 @@ namespace GSP
 			
 			// The result is only logged; the caller cannot tell whether the native side accepted
 			// the level.
-			GSPDebug.Leave("GSPSystem::setDebugMode" + result);
+			GSPDebug.Leave("GSPSystem::setDebugLevel - " + result);
 		}
 		
 		public static string getCountry()
@@ -90,7 +90,7 @@ namespace GSP
 				country = "";
 			}
 			
-			GSPDebug.Leave("GSPSystem::getCountry" + result + ", " + country);
+			GSPDebug.Leave("GSPSystem::getCountry - " + result + ", " + country);
 			return country;
 		}
 		
@@ -125,7 +125,7 @@ namespace GSP
 				sdkVersion = "";
 			}
 			
-			GSPDebug.Leave("GSPSystem::getSDKVersion" + result + ", " + sdkVersion);
+			GSPDebug.Leave("GSPSystem::getSDKVersion - " + result + ", " + sdkVersion);
 			return sdkVersion;
 		}
 	}
